@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Runtime.InteropServices;
+using UnityEngine.SceneManagement;
+public class StartLoadScene : MonoBehaviour
+{
+    private float Percentum;
+    private GameObject Sany;
+    [DllImport("kira", EntryPoint = "StartLoad")]
+    private static extern void StartLoad();
+    void Awake()
+    {
+        Sany = transform.Find("LoadMapSece").gameObject;
+        Sany.GetComponent<UISlider>().value = 0;
+        Percentum = Sany.GetComponent<UISlider>().value;
+    }
+    void Update()
+    {
+        if (Percentum < 1)
+        {
+            // The bar fills at 0.1 per second, so it takes about ten seconds no matter how the
+            // real load is going.
+            Sany.GetComponent<UISlider>().value += Time.deltaTime * 0.1f;
+            Percentum = Sany.GetComponent<UISlider>().value;
+        }
+        if (Percentum >= 1)
+        {
+            // Once full this runs every frame until the scene changes, so LoadScene and the native
+            // StartLoad can be called more than once.
+            StartLoad_();
+        }
+    }
+    private void StartLoad_()
+    {
+        SceneManager.LoadScene(1);
+        StartLoad();
+    }
+    private void OnMouseDown(string talk)
+    {
+
+    }
+}
