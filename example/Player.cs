@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -17,6 +19,17 @@ namespace Example
     {
         readonly Stopwatch clock = Stopwatch.StartNew();
         double paced;
+
+        /// <summary>The servers' stand-in; the proxy setting sends every address the scripts name to it.</summary>
+        public static readonly StoryServer.Server Server;
+
+        static Player()
+        {
+            Server = new StoryServer.Server();
+            var proxy = new WebProxy(Server.Url);
+            WebRequest.DefaultWebProxy = proxy;
+            HttpClient.DefaultProxy = proxy;
+        }
 
         public Player(string scene, int seed = -1, string data = null)
         {

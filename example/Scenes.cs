@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -18,6 +20,8 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(0, Load);
+            Engine.RegisterScene(4, Tooth);
+            Engine.RegisterPrefab("shoot/self_rank", SelfRank);
         }
 
         /// <summary>A new object under the parent, with the components given.</summary>
@@ -27,6 +31,37 @@ namespace Example
             if (parent != null)
                 g.transform.parent = parent.transform;
             return g;
+        }
+
+        /// <summary>A UI object at a local position; hidden ones start inactive.</summary>
+        static GameObject UI(string name, GameObject parent, float x, float y, bool hidden, params Type[] components)
+        {
+            GameObject g = Node(name, parent, new[] { typeof(RectTransform) }.Concat(components).ToArray());
+            g.transform.localPosition = new Vector3(x, y, 0);
+            if (hidden)
+                g.SetActive(false);
+            return g;
+        }
+
+        static GameObject UI(string name, GameObject parent, params Type[] components)
+        {
+            return UI(name, parent, 0, 0, false, components);
+        }
+
+        /// <summary>The five backgrounds player01 to player05, hidden until one is picked.</summary>
+        static void Backgrounds(GameObject parent)
+        {
+            for (int i = 1; i <= 5; i++)
+                UI("player0" + i, parent, 0, 0, true, typeof(Image));
+        }
+
+        /// <summary>The rank row prefab shoot/self_rank: three texts.</summary>
+        static GameObject SelfRank()
+        {
+            GameObject row = UI("self_rank", null);
+            foreach (string name in new[] { "rank", "name", "score" })
+                UI(name, row, typeof(Text));
+            return row;
         }
 
         /// <summary>Scene 0: the loading bar.</summary>

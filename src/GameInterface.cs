@@ -271,8 +271,8 @@ public class GameInterface : MonoBehaviour
     }
 
     /// <summary>
-    /// A time over 500 ms counts as too slow and opens the lose panel after 0.2 s. Exactly 500
-    /// takes neither branch.
+    /// A time over 500 ms counts as too slow and opens the lose panel after 0.2 s; up to 500 shows
+    /// as a score.
     /// </summary>
     void GameResult()
     {
@@ -280,7 +280,7 @@ public class GameInterface : MonoBehaviour
         {
             Invoke("OpenLoseInterface", 0.2f);
         }
-        if (PlayerScore() < 500 && !GameMgr.Instance.FingerEvent.IsDown)
+        if (PlayerScore() <= 500 && !GameMgr.Instance.FingerEvent.IsDown)
         {
             ShowScore();
         }
@@ -289,8 +289,7 @@ public class GameInterface : MonoBehaviour
     /// <summary>
     /// Reaction time in ms from the open stamp to the release, built from separate minute, second
     /// and millisecond fields. Example: open at 12.800 s and release at 13.150 s gives 1000 - (800
-    /// - 150) = 350. The result counts at most one whole second even if the seconds differ by more,
-    /// and an equal millisecond in a later second yields 999.
+    /// - 150) = 350. Each whole second between the two counts 1000.
     /// </summary>
     int PlayerScore()
     {
@@ -321,17 +320,17 @@ public class GameInterface : MonoBehaviour
                 if (overMillisecond == nowMillisecond)
                 {
                     Debug.Log(1);
-                    Player_Time = 999;
+                    Player_Time = (overSecond - nowSecond) * 1000;
                 }
                 if (overMillisecond > nowMillisecond)
                 {
                     Debug.Log(2);
-                    Player_Time = 1000 + (overMillisecond - nowMillisecond);
+                    Player_Time = (overSecond - nowSecond) * 1000 + (overMillisecond - nowMillisecond);
                 }
                 if (overMillisecond < nowMillisecond)
                 {
                     Debug.Log(3);
-                    Player_Time = 1000 - (nowMillisecond - overMillisecond);
+                    Player_Time = (overSecond - nowSecond) * 1000 - (nowMillisecond - overMillisecond);
                 }
             }
         }

@@ -106,7 +106,7 @@ public class PlayerRank : MonoBehaviour
         curScore.text = ((score1 + score2 + score3) / 3).ToString();
 
 
-        DateMessage.HttpPost("http://203.0.113.10:8080/v2/game/{code}/save/{score}", 100);
+        DateMessage.HttpPost("http://203.0.113.10:8080/v2/game/{code}/save/{score}", (score1 + score2 + score3) / 3);
 
         // PlayerPrefs returns 0 for a missing key, so 0 means no best score yet. Lower is better,
         // so a smaller average replaces the stored one.

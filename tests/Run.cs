@@ -30,3 +30,19 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    /// <summary>What the engine, the scripts and the server stand-in print while it is open.</summary>
+    sealed class Output : System.IDisposable
+    {
+        readonly TextWriter before = System.Console.Out;
+        readonly StringWriter text = new StringWriter();
+
+        public Output() { System.Console.SetOut(TextWriter.Synchronized(text)); }
+
+        public string Text { get { return text.ToString(); } }
+
+        public void Dispose() { System.Console.SetOut(before); }
+    }
+}
