@@ -37,6 +37,7 @@ namespace Example
                 UnityEngine.Random.InitState(seed);
             if (data != null)
                 Application.persistentDataPath = Path.GetFullPath(data);
+            Engine.QuitRequested = false;
             Engine.SetScreen(1080, 1920);
             Scenes.Register();
             Engine.LoadScene(Scenes.Index(scene));

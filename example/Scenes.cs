@@ -20,6 +20,7 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(0, Load);
+            Engine.RegisterScene(3, Shoot);
             Engine.RegisterScene(4, Tooth);
             Engine.RegisterPrefab("shoot/self_rank", SelfRank);
         }

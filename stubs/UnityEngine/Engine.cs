@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>The fixed frame step, 1/60 s.</summary>
         public const float FrameStep = 1 / 60f;
         public static int CurrentScene { get; private set; } = -1;
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         public static void RegisterScene(int buildIndex, Action build) { scenes[buildIndex] = build; }
 
