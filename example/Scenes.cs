@@ -20,8 +20,10 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(0, Load);
+            Engine.RegisterScene(2, Galgame);
             Engine.RegisterScene(3, Shoot);
             Engine.RegisterScene(4, Tooth);
+            Engine.RegisterScene(5, Screenplay);
             Engine.RegisterPrefab("shoot/self_rank", SelfRank);
         }
 

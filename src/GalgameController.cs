@@ -193,6 +193,11 @@ public class GalgameController : MonoBehaviour
 
 		HideOptionsUI();
 
+		// A click on the conversation box finishes a line; a click on an option makes the choice.
+		convUI.GetComponent<Button>().onClick.AddListener(() => { if (listOfTasks[currTask].behaviorIndex == GalgameGlobal.TASK_BHV_CHAT) SetTaskState(listOfTasks[currTask], GalgameGlobal.TASK_STT_FINISHED); });
+		UI_Option1.GetComponent<Button>().onClick.AddListener(() => ChooseOption(listOfTasks[currTask].selectionNode, 0, listOfTasks[currTask]));
+		UI_Option2.GetComponent<Button>().onClick.AddListener(() => ChooseOption(listOfTasks[currTask].selectionNode, 1, listOfTasks[currTask]));
+
 		// Initialize and Start running
 		TriggerTask(listOfTasks[currTask]);
 	}

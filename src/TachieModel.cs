@@ -22,12 +22,11 @@ public class TachieModel : MonoBehaviour {
 	private int appearType;
 	
 	/// <summary>
-	/// The index is static, so every Status instance, and every TachieModel using one, shares a
-	/// single value. Setting it on one portrait changes all of them.
+	/// Each Status keeps its own index, so every portrait has its own state.
 	/// </summary>
 	public class Status
 	{
-		private static int index = 0;
+		private int index = 0;
 		
 		private Status()
 		{
