@@ -39,6 +39,7 @@ namespace Example
                 Application.persistentDataPath = Path.GetFullPath(data);
             Engine.QuitRequested = false;
             Engine.SetScreen(1080, 1920);
+            Engine.SetMouse(new Vector2(0, 0), false, false);
             Scenes.Register();
             Engine.LoadScene(Scenes.Index(scene));
             Console.WriteLine("scene " + Engine.CurrentScene);

@@ -20,6 +20,9 @@ namespace Example
         public static void Register()
         {
             Engine.RegisterScene(0, Load);
+            Engine.RegisterScene(1, Map);
+            Engine.RegisterPrefab("Prafeb/GoToGalgame", () => Icon("GoToGalgame"));
+            Engine.RegisterPrefab("Prafeb/Activity", () => Icon("Activity"));
             Engine.RegisterScene(2, Galgame);
             Engine.RegisterScene(3, Shoot);
             Engine.RegisterScene(4, Tooth);

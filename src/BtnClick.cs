@@ -53,11 +53,7 @@ public class BtnClick : MonoBehaviour {
 		toNativeView ("dratetra://com.obvetor.lalala/department_1.0?uuid=be39718c-5f7f-11e6-81f9-d0a637eac7d7&name=美图部","美图部");
 	}
 
-	/// <summary>
-	/// The two parameters are not used; a UI Button OnClick binding only offers methods with zero
-	/// or one argument.
-	/// </summary>
-	public void Nvxing_btn(string str,string str1)//恋爱讲座
+	public void Nvxing_btn()//恋爱讲座
 	{
 		toNativeView ("dratetra://com.obvetor.lalala/empty","恋爱讲座");
 	}
@@ -101,7 +97,7 @@ public class BtnClick : MonoBehaviour {
 	public void xiaolian()
 	{
 		// Opens a personal page by id.
-		toPersonalFromUnity ("497dcccf - d9fd - 473c - b8eb - 6381ea4a3e5e");
+		toPersonalFromUnity ("497dcccf-d9fd-473c-b8eb-6381ea4a3e5e");
 	}
 
 	public void shuangshu()
@@ -122,7 +118,7 @@ public class BtnClick : MonoBehaviour {
 
 	public void lingling()
 	{
-		toBagFromUnity ("bbb41f19 - 2f86 - 4f2e-9bad - 236a71f5d992");
+		toBagFromUnity ("bbb41f19-2f86-4f2e-9bad-236a71f5d992");
 	}
 
 	public void shuqianqian()
@@ -267,7 +263,7 @@ public class BtnClick : MonoBehaviour {
 
 	public void feiyue()
 	{
-		toBagFromUnity ("c0dc38b7-669d-4a8c-a80d-74c26df5ae95 ");
+		toBagFromUnity ("c0dc38b7-669d-4a8c-a80d-74c26df5ae95");
 	}
 
 	public void cnbeta()

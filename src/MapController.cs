@@ -81,7 +81,7 @@ public class MapController : MonoBehaviour
 
 
         // The starting camera depth, taken as a positive distance; LateUpdate scales the screen
-        // cube against it and moves the camera by std_dist minus distance.
+        // cube against it and puts the camera at depth -distance.
         std_dist = -mainCam.position.z;
         distance = std_dist;
 
@@ -252,10 +252,10 @@ public class MapController : MonoBehaviour
             }
         }
 
-        else
+        else if (Input.touchCount == 0)
         {
-            // This else runs whenever no WASD key is held, so with no keys pressed it zeroes the
-            // velocity that a touch drag set earlier in the same frame.
+            // With no WASD key held and no finger down the camera stops; a drag's own Ended
+            // branch stops it when the finger leaves.
             mainCam.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
         }
         //若不写下面一部分就无法使相机再相机缩近后再远离时与屏幕大小一块变换所以需要将下列代码加上
@@ -272,14 +272,13 @@ public class MapController : MonoBehaviour
 
     public void LateUpdate( ){
         if ( refForCam && isToChangeZoom) {
-            // This adds std_dist minus distance to z on every zoom frame instead of setting an
-            // absolute position, so the offset builds up. With std_dist 10 and distance 9.99, z
+            // The camera stands at depth -distance, so with distance 9.99 z is -9.99.
             // rises by 0.01 each time.
-            mainCam.transform.position += new Vector3( 0,0, std_dist - distance);
+            mainCam.transform.position = new Vector3(mainCam.transform.position.x, mainCam.transform.position.y, -distance);
             isToChangeZoom = false;
-            // The cube scale follows the camera z over std_dist; z is negative while std_dist is
-            // positive, so the ratio's sign flips. With z at -10 and std_dist 10 the ratio is -1.
-            screenSizeCube.transform.localScale = stdScreenCubeScale * mainCam.transform.position.z / std_dist;
+            // The cube scale follows the distance over std_dist: at distance 10 and std_dist 10 the
+            // ratio is 1.
+            screenSizeCube.transform.localScale = stdScreenCubeScale * distance / std_dist;
         }
     }
 

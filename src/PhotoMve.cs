@@ -21,6 +21,9 @@ public class PhotoMve : MonoBehaviour {
 
         EasyTouch.On_Drag -= new EasyTouch.DragHandler(On_Drag);
         EasyTouch.On_Drag += new EasyTouch.DragHandler(On_Drag);
+
+        EasyTouch.On_DragStart -= new EasyTouch.DragStartHandler(On_DragStart);
+        EasyTouch.On_DragStart += new EasyTouch.DragStartHandler(On_DragStart);
     }
 
     void OnDisable(){
@@ -28,8 +31,6 @@ public class PhotoMve : MonoBehaviour {
     }
 
     void UnsubscribeEvent(){
-        // On_DragStart is removed here but never added in Awake, so deltaPosition keeps its
-        // default zero and dragging snaps the object's pivot to the touch point.
         EasyTouch.On_DragStart -= new EasyTouch.DragStartHandler(On_DragStart);
         EasyTouch.On_Drag -= new EasyTouch.DragHandler(On_Drag);
     }

@@ -35,8 +35,8 @@ public class SuofangTouch : MonoBehaviour {
                         Touch t0 = Input.GetTouch(0);
                         Touch t1 = Input.GetTouch(1);
                         curDist = Vector2.Distance(t0.position, t1.position);
-                        // t latches after the first pinch and is never reset, so later pinches
-                        // begin with the gap left by the earlier one and can jump.
+                        // t latches for the pinch and is reset when it ends, so each pinch
+                        // begins with its own gap.
                         if (t == 0)
                         {
                             lastDist = curDist;
@@ -47,6 +47,10 @@ public class SuofangTouch : MonoBehaviour {
                         // 100. A 50 px widening at 60 fps adds about 0.008, and nothing clamps it.
                         this.gameObject.transform.localScale += Vector3.one * distance * Time.deltaTime / 100;
                         lastDist = curDist;
+                    }
+                    else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(1).phase == TouchPhase.Ended)
+                    {
+                        t = 0;
                     }
                 }
 

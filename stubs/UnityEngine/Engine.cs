@@ -49,11 +49,8 @@ namespace UnityEngine
         /// <summary>Empties the scene and builds the scene of that build index; Awakes run after the builder.</summary>
         public static void LoadScene(int buildIndex)
         {
-            foreach (GameObject g in objects)
-            {
-                g.destroyed = true;
-                g.components.ForEach(c => c.destroyed = true);
-            }
+            foreach (GameObject g in objects.ToList())
+                Teardown(g);
             objects.Clear();
             behaviours.Clear();
             invokes.Clear();
@@ -314,11 +311,20 @@ namespace UnityEngine
             root.transform.parent?.children.Remove(root.transform);
             foreach (GameObject g in root.Tree().ToList())
             {
-                g.destroyed = true;
-                g.components.ForEach(x => x.destroyed = true);
+                Teardown(g);
                 objects.Remove(g);
                 behaviours.RemoveAll(b => ReferenceEquals(b.gameObject, g));
             }
+        }
+
+        /// <summary>A destroyed object's active scripts get OnDisable, as in Unity.</summary>
+        static void Teardown(GameObject g)
+        {
+            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>())
+                if (mb.awoken && mb.isActiveAndEnabled)
+                    Call(mb, "OnDisable");
+            g.destroyed = true;
+            g.components.ForEach(c => c.destroyed = true);
         }
     }
 }

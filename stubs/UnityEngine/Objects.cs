@@ -29,6 +29,7 @@ namespace UnityEngine
             GameObject root = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(root, null, map);
+            copy.name = root.name + "(Clone)";
             foreach (Object o in map.Values)
                 if (o is Component c && !(o is Transform))
                     Remap(c, map);

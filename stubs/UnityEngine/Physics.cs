@@ -85,13 +85,13 @@ namespace UnityEngine
             return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
         }
 
-        /// <summary>The nearest box the ray meets.</summary>
+        /// <summary>The nearest box the ray meets from outside.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = new RaycastHit { distance = float.MaxValue };
             foreach (BoxCollider box in Boxes())
             {
-                float near = 0, far = float.MaxValue;
+                float near = float.MinValue, far = float.MaxValue;
                 float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
                 float[] min = { box.Min.x, box.Min.y, box.Min.z }, max = { box.Max.x, box.Max.y, box.Max.z };
                 for (int i = 0; i < 3 && near <= far; i++)
@@ -106,7 +106,7 @@ namespace UnityEngine
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
-                if (near <= far && near < hitInfo.distance)
+                if (near >= 0 && near <= far && near < hitInfo.distance)
                     hitInfo = new RaycastHit { collider = box, distance = near, point = ray.origin + ray.direction * near };
             }
             return hitInfo.collider != null;
