@@ -211,7 +211,7 @@ namespace Example
                 Vector2 now = p + move[f] * (float)t;
                 Vector2 delta = i == 0 || i > n ? new Vector2(0, 0) : move[f] * (1f / n);
                 TouchPhase phase = i == 0 ? TouchPhase.Began : i > n ? TouchPhase.Ended : TouchPhase.Moved;
-                return new Touch { fingerId = f, position = now, deltaPosition = delta, phase = phase };
+                return new Touch { position = now, deltaPosition = delta, phase = phase };
             }).ToArray()));
         }
 

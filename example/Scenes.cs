@@ -61,6 +61,16 @@ namespace Example
                 UI("player0" + i, parent, 0, 0, true, typeof(Image));
         }
 
+        /// <summary>A ranking's TopType: the three boards type0 to type2, hidden, and left and right.</summary>
+        static void Boards(GameObject ranking)
+        {
+            GameObject top = UI("TopType", ranking, 0, 700, false);
+            for (int i = 0; i < 3; i++)
+                UI("type" + i, top, 0, 0, true, typeof(Image));
+            UI("left", top, -400, 0, false, typeof(Image), typeof(Button));
+            UI("right", top, 400, 0, false, typeof(Image), typeof(Button));
+        }
+
         /// <summary>The rank row prefab shoot/self_rank: three texts.</summary>
         static GameObject SelfRank()
         {

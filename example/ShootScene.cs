@@ -43,11 +43,7 @@ namespace Example
             UI("again", lose, 0, -700, false, typeof(Image), typeof(Button));
 
             GameObject ranking = UI("Ranking", canvas, 0, 0, true);
-            GameObject top = UI("TopType", ranking, 0, 700, false);
-            for (int i = 0; i < 3; i++)
-                UI("type" + i, top, 0, 0, true, typeof(Image));
-            UI("left", top, -400, 0, false, typeof(Image), typeof(Button));
-            UI("right", top, 400, 0, false, typeof(Image), typeof(Button));
+            Boards(ranking);
             UI("content", UI("view", UI("Rank", ranking)));
             UI("Reset", ranking, -300, -800, false, typeof(Image), typeof(Button));
             UI("Quit", ranking, 300, -800, false, typeof(Image), typeof(Button));

@@ -43,11 +43,7 @@ namespace Example
             UI("Lose_early", canvas, 0, 0, true);
 
             GameObject ranking = UI("Ranking", canvas, 0, 0, true);
-            GameObject top = UI("TopType", ranking, 0, 700, false);
-            for (int i = 0; i < 3; i++)
-                UI("type" + i, top, 0, 0, true, typeof(Image));
-            UI("left", top, -400, 0, false, typeof(Image), typeof(Button));
-            UI("right", top, 400, 0, false, typeof(Image), typeof(Button));
+            Boards(ranking);
             GameObject self = UI("Self", ranking, 0, -600, false);
             UI("curscore", self, -200, 0, false, typeof(Text));
             UI("highscore", self, 200, 0, false, typeof(Text));

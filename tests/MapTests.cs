@@ -118,6 +118,9 @@ namespace Tests
         {
             player.Tap(1015, 1673);
             Assert.Equal(2, Engine.CurrentScene);
+            // GalgameSampleController's static SendShow subscription outlives its scene: the story
+            // must finish loading here, or its stale handler throws in a later test's scene 2.
+            player.Wait(1);
         }
 
         [Fact]

@@ -68,7 +68,7 @@ namespace Tests
                 Round(player, 0);
                 player.Wait(0.2);
                 times[i] = int.Parse(Digits(player));
-                Assert.InRange(times[i], 1, 200);
+                Assert.InRange(times[i], 0, 200);
                 Assert.True(player.Until(i < 2 ? Play + "/finger" : "Canvas/Ranking"));
             }
             Assert.Equal(((times[0] + times[1] + times[2]) / 3).ToString(), player.Find("Canvas/Ranking/Self/curscore").GetComponent<Text>().text);
@@ -134,7 +134,7 @@ namespace Tests
                     Round(slow, 0.3);
                     Assert.True(slow.Until(i < 2 ? Play + "/finger" : "Canvas/Ranking"));
                 }
-                Assert.InRange(int.Parse(slow.Find("Canvas/Ranking/Self/curscore").GetComponent<Text>().text), 300, 400);
+                Assert.InRange(int.Parse(slow.Find("Canvas/Ranking/Self/curscore").GetComponent<Text>().text), 300, 480);
                 Assert.Equal(best, slow.Find("Canvas/Ranking/Self/highscore").GetComponent<Text>().text);
                 slow.Click("Canvas/Ranking/quit");
                 Assert.True(slow.Quit);

@@ -124,7 +124,6 @@ namespace UnityEngine
 
         public static Color operator +(Color c, Color d) { return new Color(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a); }
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F2})", r, g, b, a); }
     }
 
     public struct Color32

@@ -14,12 +14,11 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal Vector3 Min { get { return Center - Extents; } }
         internal Vector3 Max { get { return Center + Extents; } }
-        Vector3 Center { get { return transform.position + center; } }
+        Vector3 Center { get { return transform.position; } }
         Vector3 Extents
         {
             get { Vector3 s = Vector3.Scale(size, transform.lossyScale); return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2; }

@@ -27,7 +27,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return load.IsCompleted; } }
-        public string error { get { return load.IsFaulted ? load.Exception.InnerException.Message : null; } }
         public byte[] bytes { get { return load.IsCompletedSuccessfully ? load.Result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
