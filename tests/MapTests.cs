@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;

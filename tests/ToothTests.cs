@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
 using UnityEngine.UI;
