@@ -72,17 +72,18 @@ public class ButtonController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// The touch path clamps to x -15..15 and y -5..7, not the mouse-path bounds.
+		// The touch path clamps to x -15..15 and y -5..7, not the mouse-path bounds. The finger's y is
+		// turned as GUI y, which runs downward, so the move below is the mouse path's.
 		if(Input.touchCount == 1)
 		{
 			if(Input.GetTouch(0).phase == TouchPhase.Began)
 			{
-				oldPosition = Event.current.mousePosition;
+				oldPosition = new Vector2(Input.GetTouch(0).position.x, Screen.height - Input.GetTouch(0).position.y);
 			}
 			
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				Vector2 newPosition = Event.current.mousePosition;
+				Vector2 newPosition = new Vector2(Input.GetTouch(0).position.x, Screen.height - Input.GetTouch(0).position.y);
                 Vector3 mapScale = bg.transform.localScale;
 				float detalX = newPosition.x-oldPosition.x;
 				float detalY = newPosition.y-oldPosition.y;

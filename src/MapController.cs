@@ -273,7 +273,6 @@ public class MapController : MonoBehaviour
     public void LateUpdate( ){
         if ( refForCam && isToChangeZoom) {
             // The camera stands at depth -distance, so with distance 9.99 z is -9.99.
-            // rises by 0.01 each time.
             mainCam.transform.position = new Vector3(mainCam.transform.position.x, mainCam.transform.position.y, -distance);
             isToChangeZoom = false;
             // The cube scale follows the distance over std_dist: at distance 10 and std_dist 10 the

@@ -61,7 +61,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MouseDragMovesMapBackInsideItsBoxAndPullsItBackAtTheEdgeAndPinchSetsZoomDirection()
+        public void MouseDragOrOneFingerMovesMapBackInsideItsBoxAndPullsItBackAtTheEdgeAndPinchSetsZoomDirection()
         {
             Transform mapBack = player.Find("MapBack").transform;
             player.Drag(500, 500, 600, 400, 0.2);
@@ -69,6 +69,12 @@ namespace Tests
             mapBack.localPosition = new Vector3(4980, 0, 0);
             player.Drag(500, 500, 600, 500, 0.2);
             Assert.Equal(new Vector3(4983, 0, 0), mapBack.localPosition);
+            mapBack.localPosition = new Vector3(0, 0, 0);
+            player.Swipe(540, 960, 580, 980, 0.5);
+            Assert.Equal(4, mapBack.localPosition.x, 3);
+            Assert.Equal(2, mapBack.localPosition.y, 3);
+            player.Swipe(540, 960, 740, 960, 0.5);
+            Assert.Equal(15, mapBack.localPosition.x);
             var zoom = player.Find("ButtonController").GetComponent<ButtonController>();
             player.Pinch(540, 960, 100, 0.2);
             Assert.Equal(1f, zoom.moveSpeed);
