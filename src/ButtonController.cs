@@ -124,7 +124,13 @@ public class ButtonController : MonoBehaviour {
 		}
 		if(Input.touchCount > 1)
 		{
-			if(Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
+			// A new pinch starts from its own fingers' spacing.
+			if(Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
+			{
+				oldPosition1 = Input.GetTouch(0).position;
+				oldPosition2 = Input.GetTouch(1).position;
+			}
+			else if(Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
 			{
 				Vector2 v1 = Input.GetTouch(0).position;
 				Vector2 v2 = Input.GetTouch(1).position;
@@ -177,25 +183,25 @@ public class ButtonController : MonoBehaviour {
 
 	void LateUpdate()
 	{
-		// Scaling only happens while this object's world x and y both exceed 5 in size. x and z
-		// are then snapped to ±2 keeping their sign, e.g. x = -8 becomes -2.
+		// While this object's world x and y both exceed 5 in size, x and z are snapped to ±2
+		// keeping their sign, e.g. x = -8 becomes -2; z at 0 stays 0.
 		if(Mathf.Abs(transform.position.x) > 5)
 		{
 			if(Mathf.Abs(transform.position.y) > 5)
 			{
 				transform.position = new Vector3(transform.position.x / Mathf.Abs(transform.position.x)*2, 
 				                                 transform.position.y,
-				                                 transform.position.z / Mathf.Abs(transform.position.z)*2);
-			
-				if(flag)
-				{
-					Vector3 temp = bg.transform.localScale;
-					// One step scales by 1 + deltaTime × moveSpeed, about 1.0167 at 60 fps when
-					// zooming in. Clearing flag limits it to one step per pinch frame.
-					bg.transform.localScale += new Vector3(temp.x*Time.deltaTime*moveSpeed,temp.y*Time.deltaTime*moveSpeed,0);
-					flag = false;
-				}
+				                                 transform.position.z == 0 ? 0 : transform.position.z / Mathf.Abs(transform.position.z)*2);
 			}
+		}
+		// Each pinch step scales MapBack, wherever this object stands.
+		if(flag)
+		{
+			Vector3 temp = bg.transform.localScale;
+			// One step scales by 1 + deltaTime × moveSpeed, about 1.0167 at 60 fps when
+			// zooming in. Clearing flag limits it to one step per pinch frame.
+			bg.transform.localScale += new Vector3(temp.x*Time.deltaTime*moveSpeed,temp.y*Time.deltaTime*moveSpeed,0);
+			flag = false;
 		}
 	}
 }

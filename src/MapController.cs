@@ -167,14 +167,17 @@ public class MapController : MonoBehaviour
         }
         else if(Input.touchCount > 1 )
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved )
+            // A new pinch starts from its own fingers, so its first move compares with them.
+            if (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began)
+            {
+                oldPosition1 = Input.GetTouch(0).position;
+                oldPosition2 = Input.GetTouch(1).position;
+            }
+            else if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved )
             {
                 Vector3 tempPosition1 = Input.GetTouch(0).position;
                 Vector3 tempPosition2 = Input.GetTouch(1).position;
 
-                // The old positions start at zero and are only refreshed while a finger moves, so
-                // the first pinch frame compares against stale points and may zoom the wrong way
-                // once.
                 if (IsEnlarge(oldPosition1,oldPosition2,tempPosition1,tempPosition2))
                 {
                     // Each pinch frame changes distance by 0.01, kept roughly between 3 and 9; the

@@ -9,10 +9,10 @@ public class PhotoMve : MonoBehaviour {
     public Transform[] ScopePos;
 
     /// <summary>
-    /// Removing each handler before adding it stops duplicates if Awake runs again on the same
+    /// Removing each handler before adding it stops duplicates if OnEnable runs again on the same
     /// object.
     /// </summary>
-    void Awake(){
+    void OnEnable(){
         EasyTouch.On_PinchIn -= new EasyTouch.PinchInHandler(On_PinchIn);
         EasyTouch.On_PinchIn += new EasyTouch.PinchInHandler(On_PinchIn);
 
@@ -31,6 +31,8 @@ public class PhotoMve : MonoBehaviour {
     }
 
     void UnsubscribeEvent(){
+        EasyTouch.On_PinchIn -= new EasyTouch.PinchInHandler(On_PinchIn);
+        EasyTouch.On_PinchOut -= new EasyTouch.PinchOutHandler(On_PinchOut);
         EasyTouch.On_DragStart -= new EasyTouch.DragStartHandler(On_DragStart);
         EasyTouch.On_Drag -= new EasyTouch.DragHandler(On_Drag);
     }
@@ -57,6 +59,7 @@ public class PhotoMve : MonoBehaviour {
             if (isCanDrag == false)
             {
                 transform.position = bakPosition;
+                Scope(true);
             }
 
             float  angle = gesture.GetSwipeOrDragAngle();
@@ -68,8 +71,8 @@ public class PhotoMve : MonoBehaviour {
         {
             Debug.Log(gesture.pickObject.name);
         }
-        // Pinching in is allowed only while the last Scope check passed, so once it fails, only a
-        // drag or pinch-out that passes can turn it back on.
+        // Pinching in is allowed only while the last Scope check passed; an undone move checks the
+        // restored state again.
         if(gesture.pickObject == gameObject && isCanPinchIn == true){
             //缩小
             Vector3 bakPos = transform.localScale;
@@ -88,6 +91,7 @@ public class PhotoMve : MonoBehaviour {
             if (isCanPinchIn == false)
             {
                 transform.localScale = bakPos;
+                Scope(true);
             }
         }
     }
@@ -106,6 +110,7 @@ public class PhotoMve : MonoBehaviour {
             if (isCanPinchOut == false)
             {
                 transform.localScale = bakPos;
+                Scope(true);
             }
         }
     }

@@ -80,6 +80,16 @@ namespace Tests
             Assert.Equal(1f, zoom.moveSpeed);
             player.Pinch(540, 960, -100, 0.2);
             Assert.Equal(-1f, zoom.moveSpeed);
+
+            // Where its object stands at x and y past 5, z = 0 stays 0 and each later pinch still scales MapBack.
+            zoom.transform.position = new Vector3(8, 8, 0);
+            float scale = mapBack.localScale.x;
+            player.Pinch(540, 960, 100, 0.2);
+            Assert.Equal(new Vector3(2, 8, 0), zoom.transform.position);
+            Assert.True(mapBack.localScale.x > scale);
+            scale = mapBack.localScale.x;
+            player.Pinch(540, 960, -100, 0.2);
+            Assert.True(mapBack.localScale.x < scale);
         }
 
         [Fact]
@@ -160,6 +170,16 @@ namespace Tests
             Assert.InRange(photo.localScale.x, 0.1f, 5f);
             Vector3 topLeft = Camera.main.WorldToScreenPoint(photo.Find("TopLeft").position);
             Assert.True(topLeft.x < 0 && topLeft.y > Screen.height);
+
+            // The undone pinch leaves the photo free to grow, and it follows the finger again once shown again.
+            float scale = photo.localScale.x;
+            player.Pinch(540, 960, 100, 0.3);
+            Assert.True(photo.localScale.x > scale);
+            photo.gameObject.SetActive(false);
+            photo.gameObject.SetActive(true);
+            Vector3 position = photo.position;
+            player.Swipe(500, 900, 560, 930, 0.3);
+            Assert.NotEqual(position, photo.position);
         }
 
         [Fact]

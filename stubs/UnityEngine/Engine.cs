@@ -110,7 +110,9 @@ namespace UnityEngine
                 return;
             foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
             {
-                if (g.activeInHierarchy && !building)
+                if (g.activeInHierarchy && !building && mb.awoken && mb.enabled)
+                    Call(mb, "OnEnable");
+                else if (g.activeInHierarchy && !building)
                     Awake(mb);
                 else if (!g.activeInHierarchy && mb.awoken)
                 {
@@ -127,6 +129,8 @@ namespace UnityEngine
                 return;
             mb.awoken = true;
             Call(mb, "Awake");
+            if (mb.enabled)
+                Call(mb, "OnEnable");
         }
 
         /// <summary>Calls a method by name, public or private, with the arguments given; an
