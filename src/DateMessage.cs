@@ -58,7 +58,7 @@ public class DateMessage : MonoBehaviour
         request.Headers["X-APP-TYPE"] = type;
 
         Stream newStream = request.GetRequestStream();
-        StreamWriter sw = new StreamWriter(newStream, Encoding.GetEncoding("utf-8"));
+        StreamWriter sw = new StreamWriter(newStream, new UTF8Encoding(false));
         sw.Write(postData);
         sw.Close();
 
@@ -108,11 +108,11 @@ public class DateMessage : MonoBehaviour
         int resultCode = (int)jd["state"];
         string serverPrompt = (string)jd["message"];
 
-        if ((string)jd["data"] != string.Empty)
+        if (jd["data"].IsArray)
         {
             for (int i = 0; i < jd["data"].Count; i++)
             {
-                rank[i] = (string)jd["data"][i];
+                rank.Add((string)jd["data"][i]);
             }
         }
         if (resultCode != 200)

@@ -145,6 +145,9 @@ public class GameInterface : MonoBehaviour
         }
         else
         {
+            IsStart = false;
+            Num = 0;
+
             gameObject.SetActive(false);
             UIStart.SetActive(true);
             ResetGame();

@@ -60,9 +60,15 @@ public class PlayerRank : MonoBehaviour
         UIStart = transform.parent.Find("UIStart").gameObject;
 
         // Subscribes in Awake to a static event, so this panel must have woken before the first
-        // session ends. The handlers stay attached for as long as the event exists.
+        // session ends. The handlers stay attached until the panel is destroyed.
         EventMessageSystem.sendrank += CreateInfo;
         EventMessageSystem.sendrank += ShowCurScore;
+    }
+
+    void OnDestroy()
+    {
+        EventMessageSystem.sendrank -= CreateInfo;
+        EventMessageSystem.sendrank -= ShowCurScore;
     }
 
     void QuitGame()

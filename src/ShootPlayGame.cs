@@ -73,6 +73,11 @@ public class ShootPlayGame : MonoBehaviour
         MessageEventSystem.sendscore += ShootRange;
     }
 
+    void OnDestroy()
+    {
+        MessageEventSystem.sendscore -= ShootRange;
+    }
+
     private void Update()
     {
         // AllNum counts targets already drawn, so the round shows six targets and ends on the
@@ -95,6 +100,8 @@ public class ShootPlayGame : MonoBehaviour
             value = 0;
             score1.sprite = ShootGameMgr.Instance.ShootUIMgr.allNum[value];
             score2.transform.gameObject.SetActive(false);
+            // The target drawn on this frame goes back to its slot, and the next round draws anew.
+            InitGame();
             // Raised last so the ranking board sees the final score and is already active.
             MessageEventSystem.RaiseSendCurScore();
         }
@@ -127,12 +134,13 @@ public class ShootPlayGame : MonoBehaviour
             // restored.
             if (Ani_time >= 0.2)
             {
+                // The hit effect ends even when the next target, drawn meanwhile, is a friend.
+                mask.SetActive(false);
+                ani.SetBool("IsPlay", false);
+                // Clearing this means the next shot needs a fresh press on the button.
+                ShootPlayShoot.IsPlayAni = false;
                 if (style == 1 || style == 2)
                 {
-                    mask.SetActive(false);
-                    ani.SetBool("IsPlay", false);
-                    // Clearing this means the next shot needs a fresh press on the button.
-                    ShootPlayShoot.IsPlayAni = false;
                     Target[index].transform.localScale = SelfLocalScale;
                 }
                 IsPlay = false;

@@ -6,7 +6,7 @@ public class ShootUIMgr : MonoBehaviour
 {
     private GameObject canvas;
     //得分的图片的加载
-    private Sprite sprite=new Sprite();
+    private Sprite sprite;
     public List<Sprite> allNum = new List<Sprite>();
    
     /// <summary>
@@ -32,7 +32,7 @@ public class ShootUIMgr : MonoBehaviour
         for (int i = 0; i < 10; i++)
         {
             //小括号()内写的是Resource下的图片路径，小括号得转String型
-            sprite = Resources.Load("shoot/" + i, sprite.GetType()) as Sprite;
+            sprite = Resources.Load("shoot/" + i, typeof(Sprite)) as Sprite;
 
             allNum.Add(sprite); //Add to list
         }

@@ -50,6 +50,12 @@ public class Shootrank : MonoBehaviour
         MessageEventSystem.sendcurscore += ShowRank;
     }
 
+    void OnDestroy()
+    {
+        MessageEventSystem.sendcurscore -= ShowScore;
+        MessageEventSystem.sendcurscore -= ShowRank;
+    }
+
 
     void ResetGame()
     {

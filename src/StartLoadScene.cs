@@ -24,9 +24,9 @@ public class StartLoadScene : MonoBehaviour
         }
         if (Percentum >= 1)
         {
-            // Once full this runs every frame until the scene changes, so LoadScene and the native
-            // StartLoad can be called more than once.
+            // Once full this runs once: the script then stops updating until the scene changes.
             StartLoad_();
+            enabled = false;
         }
     }
     private void StartLoad_()

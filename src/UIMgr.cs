@@ -8,7 +8,7 @@ using UnityEngine;
 public class UIMgr : MonoBehaviour
 {
     GameObject canvas;
-    Sprite sprite = new Sprite();
+    Sprite sprite;
     public List<Sprite> allNum = new List<Sprite>();
     Dictionary<int, List<PlayerScoreInfo>> AllPlayer = new Dictionary<int, List<PlayerScoreInfo>>();
 
@@ -28,7 +28,7 @@ public class UIMgr : MonoBehaviour
         // null and keeps the indices aligned.
         for (int i = 0; i < 10; i++)
         {
-            sprite = Resources.Load("shoot/" + i, sprite.GetType()) as Sprite;
+            sprite = Resources.Load("shoot/" + i, typeof(Sprite)) as Sprite;
             allNum.Add(sprite);
         }
     }

@@ -90,6 +90,18 @@ namespace Tests
             Assert.Equal("0", Score(player));
             Assert.False(target.GetComponent<Animator>().GetBool("IsPlay"));
             Assert.False(player.Find("Canvas/PlayGame/Gun/fire", false).activeInHierarchy);
+
+            // A hit at the very end of a pass, with a friend drawn next: its effect ends all the same.
+            Transform last = player.Find("Canvas/PlayGame/Target/target6").transform;
+            while (last.localPosition.x < 740)
+                player.Frames(1);
+            player.Down(Gun);
+            player.Up(Gun);
+            player.Wait(0.3);
+            Assert.False(player.Find("Canvas/PlayGame/Gun/gun/mask", false).activeInHierarchy);
+            Assert.False(last.GetComponent<Animator>().GetBool("IsPlay"));
+            player.Click("Canvas/PlayGame");
+            Assert.False(player.Find("Canvas/Lose", false).activeInHierarchy);
         }
 
         [Fact]
@@ -111,6 +123,12 @@ namespace Tests
             Assert.True(fail.localPosition.y < -336 && fail.localPosition.y > -474);
             player.Click("Canvas/Lose/again");
             Assert.True(player.Find("Canvas/ShootStart").activeInHierarchy);
+
+            // The game played anew, as after a scene reload, still scores.
+            Player next = Start();
+            Next(next, true);
+            next.Down(Gun);
+            Assert.Equal("1", Score(next));
         }
 
         [Fact]

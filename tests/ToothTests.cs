@@ -55,6 +55,18 @@ namespace Tests
             player.Click("Canvas/UIStart/Button_Start");
             Assert.True(player.Find("Canvas/PlayGame").activeInHierarchy);
             Assert.False(player.Find("Canvas/UIStart", false).activeInHierarchy);
+
+            // A missing digit sprite leaves its place empty and the others load.
+            string three = Path.Combine(Application.dataPath, "Resources/shoot/3.png");
+            File.Move(three, three + ".away");
+            try
+            {
+                new Player("4");
+                Assert.Equal(10, GameMgr.Instance.UIMgr.allNum.Count);
+                Assert.Null(GameMgr.Instance.UIMgr.allNum[3]);
+                Assert.Equal("9", GameMgr.Instance.UIMgr.allNum[9].name);
+            }
+            finally { File.Move(three + ".away", three); }
         }
 
         [Fact]
@@ -85,6 +97,17 @@ namespace Tests
             player.Click("Canvas/Lose/again");
             Assert.True(player.Find("Canvas/UIStart").activeInHierarchy);
             Assert.False(player.Find("Canvas/Lose", false).activeInHierarchy);
+
+            // Play again after a round also returns to the start, and the next game begins with its title.
+            player.Click("Canvas/UIStart/Button_Start");
+            player.Wait(2.5);
+            Round(player, 0);
+            Assert.True(player.Until(Play + "/finger"));
+            player.Send(Play, "PlayAgain");
+            Assert.True(player.Find("Canvas/UIStart").activeInHierarchy);
+            player.Click("Canvas/UIStart/Button_Start");
+            player.Wait(0.2);
+            Assert.True(player.Find(Play + "/mask").activeInHierarchy);
         }
 
         [Theory]
@@ -113,6 +136,11 @@ namespace Tests
                 {
                     Round(quick, 0);
                     Assert.True(quick.Until(i < 2 ? Play + "/finger" : "Canvas/Ranking"));
+                }
+                using (var rank = new Output())
+                {
+                    quick.Send("DateMessage", "URLResponseMessage", "{\"state\":200,\"message\":\"\",\"data\":[\"120\",\"350\"]}");
+                    Assert.DoesNotContain("Exception", rank.Text);
                 }
                 string best = quick.Find("Canvas/Ranking/Self/highscore").GetComponent<Text>().text;
                 Assert.Equal(quick.Find("Canvas/Ranking/Self/curscore").GetComponent<Text>().text, best);

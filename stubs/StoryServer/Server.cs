@@ -54,7 +54,7 @@ namespace StoryServer
                 var body = new byte[headers.TryGetValue("Content-Length", out string length) ? int.Parse(length) : 0];
                 for (int read = 0; read < body.Length; )
                     read += stream.Read(body, read, body.Length - read);
-                string method = request[0], path = new Uri(new Uri(Url), request[1]).AbsolutePath, text = Encoding.UTF8.GetString(body).TrimStart('\uFEFF');
+                string method = request[0], path = new Uri(new Uri(Url), request[1]).AbsolutePath, text = Encoding.UTF8.GetString(body);
                 Console.WriteLine(string.Join(" ", new[] { "server", method, path, text }
                     .Concat(headers.Where(h => h.Key.StartsWith("X-", StringComparison.OrdinalIgnoreCase)).Select(h => h.Key + "=" + h.Value))
                     .Where(s => s.Length > 0)));

@@ -307,6 +307,8 @@ namespace UnityEngine
         {
             if (o is Component c)
             {
+                if (c is MonoBehaviour mb && mb.awoken)
+                    Call(mb, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 return;
@@ -321,12 +323,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A destroyed object's active scripts get OnDisable, as in Unity.</summary>
+        /// <summary>A destroyed object's active scripts get OnDisable, and its woken ones OnDestroy, as in Unity.</summary>
         static void Teardown(GameObject g)
         {
             foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>())
                 if (mb.awoken && mb.isActiveAndEnabled)
                     Call(mb, "OnDisable");
+            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>())
+                if (mb.awoken)
+                    Call(mb, "OnDestroy");
             g.destroyed = true;
             g.components.ForEach(c => c.destroyed = true);
         }

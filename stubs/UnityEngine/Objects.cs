@@ -120,6 +120,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed)
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (active == value)
                 return;
             List<GameObject> tree = Tree().ToList();
@@ -313,4 +315,10 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
+
+    /// <summary>Thrown when a script reaches an object that has been destroyed.</summary>
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
 }
