@@ -37,6 +37,8 @@ namespace Example
                 UnityEngine.Random.InitState(seed);
             if (data != null)
                 Application.persistentDataPath = Path.GetFullPath(data);
+            // The device's data folder is always there.
+            Directory.CreateDirectory(Application.persistentDataPath);
             Engine.QuitRequested = false;
             Engine.SetScreen(1080, 1920);
             Engine.SetMouse(new Vector2(0, 0), false, false);

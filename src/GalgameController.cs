@@ -80,8 +80,8 @@ public class GalgameController : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Holds at most 20 steps. Parsing indexes this array without a bounds check, so a screenplay
-	/// with more than 20 usable elements throws IndexOutOfRangeException.
+	/// Loading sizes this array to the scene's elements and one empty slot after the last step,
+	/// where Update stops.
 	/// </summary>
 	private Task[] listOfTasks = new Task[20];
 	private int taskCount;
@@ -203,8 +203,8 @@ public class GalgameController : MonoBehaviour
 	}
 
     /// <summary>
-    /// Advances only from a finished step, at most one step per frame. The next slot is read
-    /// without a range check, so finishing the twentieth step reads past the array.
+    /// Advances only from a finished step, at most one step per frame; the empty slot after the
+    /// last step ends the screenplay.
     /// </summary>
     void Update()
     {
@@ -505,6 +505,7 @@ public class GalgameController : MonoBehaviour
 		{
 			if (xe.GetAttribute("id") == "1")
 			{
+				System.Array.Resize(ref listOfTasks, taskCount + xe.ChildNodes.Count + 1);
 				foreach (XmlElement elem in xe.ChildNodes)
 				{
 					if (elem.GetAttribute("type") == "name")
@@ -588,13 +589,17 @@ public class GalgameController : MonoBehaviour
 		// Comments are ignored so the XmlElement casts below do not hit comment nodes.
 		set.IgnoreComments = true; //忽略文档里面的注释  
 		string fullPath = Application.streamingAssetsPath+"/"+file;
-		xmldoc.Load(XmlReader.Create(fullPath, set));
+		using (XmlReader reader = XmlReader.Create(fullPath, set))
+		{
+			xmldoc.Load(reader);
+		}
 		XmlNodeList nodelist = xmldoc.SelectSingleNode("screenplay").ChildNodes;
 
 		foreach(XmlElement xe in nodelist)
 		{
 			if (xe.GetAttribute("id") == "1")
 			{
+				System.Array.Resize(ref listOfTasks, taskCount + xe.ChildNodes.Count + 1);
 				foreach (XmlElement elem in xe.ChildNodes)
 				{
 					if (elem.GetAttribute("type") == "name")

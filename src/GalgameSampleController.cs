@@ -238,6 +238,11 @@ public class GalgameSampleController : MonoBehaviour
         Debug.Log("Dratetra: " + msg);
     }
     //v awake
+    void OnDestroy()
+    {
+        EventSystem.SendShow -= Show;
+    }
+
     void Awake()
     {
        //绑定数据读取事件
@@ -773,7 +778,8 @@ public class GalgameSampleController : MonoBehaviour
             }
             IputWWW(fileName, oTextureFile);
 
-            string filePath = Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
+            // WWW reads a local file by its file:// URL.
+            string filePath = "file://" + Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
             AllSpritTur.Add(fileName, filePath);
         }
     }
@@ -783,12 +789,15 @@ public class GalgameSampleController : MonoBehaviour
         WWW www = new WWW(url);
         while (!www.isDone)
             yield return 0;
+        // A failed request loads no story.
+        if (www.error != null)
+            yield break;
 
         string tempdata = www.text;
         // The raw response is cast to JsonData only to re-serialise it into DayRank.json; parsing
         // for playback uses JsonUtility on the same text below.
         JsonData V = (JsonData)tempdata;
-        File.WriteAllText(Application.dataPath + "/DayRank.json", V.ToString(), System.Text.Encoding.UTF8);
+        File.WriteAllText(Application.persistentDataPath + "/DayRank.json", V.ToString(), System.Text.Encoding.UTF8);
         ModelJson tempModel = JsonUtility.FromJson<ModelJson>(tempdata);
         // Only the last entry's xml survives this loop, so a response with several stories plays
         // the final one; an empty data list leaves TalkXML null and LoadXml then throws.
@@ -804,18 +813,20 @@ public class GalgameSampleController : MonoBehaviour
         XmlReaderSettings setting1 = new XmlReaderSettings();
         setting1.IgnoreComments = true;
         Talkxmldoc.LoadXml(TalkXML);
-        // The script is written to StreamingAssets and read back from there, so the parse below
-        // depends on that folder being writable at run time.
-        Talkxmldoc.Save(Application.streamingAssetsPath + "//TakeXml.xml");
+        // The script is written to the persistent data folder, which is writable on every
+        // platform, and read back from there without its comments.
+        Talkxmldoc.Save(Application.persistentDataPath + "//TakeXml.xml");
         
         XmlDocument xmldoc = new XmlDocument();
         xmldoc.XmlResolver = null;
-        xmldoc.Load(Application.streamingAssetsPath + "/TakeXml.xml");
+        using (XmlReader reader = XmlReader.Create(Application.persistentDataPath + "/TakeXml.xml", setting1))
+        {
+            xmldoc.Load(reader);
+        }
         // The root element must be named "screenplay"; otherwise SelectSingleNode returns null and
         // reading ChildNodes throws.
         XmlNodeList xmlNodeList = xmldoc.SelectSingleNode("screenplay").ChildNodes;
-        // Casting every child to XmlElement means a comment or text node directly under the root
-        // throws InvalidCastException.
+        // Comments are skipped at the load, so every child here is an element.
         foreach (XmlElement xl1 in xmlNodeList)
         {
             if (xl1.GetAttribute("type") == "task")
@@ -872,7 +883,7 @@ public class GalgameSampleController : MonoBehaviour
                             {
                                 DownAndAddKey(xl3.InnerText);
                                 // DownAndAddKey has just guaranteed the key exists, so this lookup
-                                // cannot miss; the URL is a local file path, which WWW loads from
+                                // cannot miss; the URL is the local file's, which WWW loads from
                                 // disk.
                                 WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
                                 // This spins the main thread until the local load completes; the
@@ -1041,15 +1052,14 @@ public class GalgameSampleController : MonoBehaviour
                     {
                         foreach (XmlElement xl3 in xl2.ChildNodes)
                         {
-                            // Both option branches write the same field, so the text of option "1"
-                            // replaces that of option "0".
+                            // Each option's text goes into the option list in turn.
                             if (xl3.GetAttribute("type") == "0")
                             {
-                                taskNode.undefined = xl3.InnerText;
+                                taskNode.optionList.Add(xl3.InnerText);
                             }
                             if (xl3.GetAttribute("type") == "1")
                             {
-                                taskNode.undefined = xl3.InnerText;
+                                taskNode.optionList.Add(xl3.InnerText);
                             }
                         }
                     }
@@ -1071,16 +1081,14 @@ public class GalgameSampleController : MonoBehaviour
                             }
                         }
                     }
-
-                    // A task node is appended once per child element, so a task with five children
-                    // appears five times in listOfTaskNodes; FindTaskNodeByIndex still returns the
-                    // first.
-                    if (listOfTaskNodes.Count <= 0)
-                    {
-                        listOfTaskNodes = new List<TaskNode>();
-                    }
-                    listOfTaskNodes.Add(taskNode);
                 }
+
+                // Each task node is appended once, after all its children are read.
+                if (listOfTaskNodes.Count <= 0)
+                {
+                    listOfTaskNodes = new List<TaskNode>();
+                }
+                listOfTaskNodes.Add(taskNode);
             }
             isTriggerFirstTask = true;
         }

@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 
 /// <summary>
-/// Fetches story JSON and writes it to DialogueTalk.json under the data path. This overwrites the
+/// Fetches story JSON and writes it to DialogueTalk.json under the persistent data path. This overwrites the
 /// same file that ResolutionJson writes.
 /// </summary>
 public class NetWorkRequest : MonoBehaviour
@@ -24,9 +24,13 @@ public class NetWorkRequest : MonoBehaviour
 				while (!www.isDone) {
 						yield return 0;
 				}
+				// A failed request leaves the saved file as it was.
+				if (www.error != null) {
+						yield break;
+				}
 				string tempdata = www.text;
 				JsonData jd = (JsonData)tempdata;
-				File.WriteAllText (Application.dataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
+				File.WriteAllText (Application.persistentDataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
 		}
 
 

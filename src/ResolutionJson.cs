@@ -24,25 +24,29 @@ public class ResolutionJson : MonoBehaviour
 		IEnumerator GetData ()
 		{
 				WWW www = new WWW (url);
-				// Yields once per frame until the request completes. Errors are not checked, so an
-				// error body is written as well.
+				// Yields once per frame until the request completes. A failed request leaves the
+				// saved file as it was.
 				while (!www.isDone) {
 						yield return 0;
 				}
+				if (www.error != null) {
+						yield break;
+				}
 				string tempdata = www.text;
 				JsonData jd = (JsonData)tempdata;
-				File.WriteAllText (Application.dataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
+				File.WriteAllText (Application.persistentDataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
 
 
-				FileInfo info = new FileInfo (Application.dataPath + "/DialogueTalk.json");
+				FileInfo info = new FileInfo (Application.persistentDataPath + "/DialogueTalk.json");
 				StreamReader reader = new StreamReader (info.OpenRead (), Encoding.UTF8);
 
 				string dataR = reader.ReadToEnd ();
+				reader.Close ();
 				// JsonUtility matches field names exactly and is case-sensitive, so the "data"
 				// array fills the list and "Data" fills the string.
 				ModelJson temoModel = JsonUtility.FromJson<ModelJson>(dataR);
 				for (int i = 0; i < temoModel.data.Count; i++) {
-						string talkText = temoModel.data [0].content;
+						string talkText = temoModel.data [i].content;
 				}
 
 

@@ -226,8 +226,7 @@ public class TachieModel : MonoBehaviour {
 			} 
 			else 
 			{
-				// This resets y using START_X (10), not START_Y.
-				this.transform.position = new Vector3(this.transform.position.x, START_X, this.transform.position.z);
+				this.transform.position = new Vector3(this.transform.position.x, START_Y, this.transform.position.z);
 				currentStatus.SetStatus(STATUS_TERMINATION);
 			}
 			break;

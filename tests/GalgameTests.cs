@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Example;
 using UnityEngine;
@@ -23,8 +24,7 @@ namespace Tests
         [Fact]
         public void StoryIsFetchedItsFilesCachedOnceAndEachClickShowsTheNextTask()
         {
-            string data = Directory.CreateTempSubdirectory().FullName, talk = Path.Combine(Application.dataPath, "DialogueTalk.json");
-            File.Delete(talk);
+            string data = Directory.CreateTempSubdirectory().FullName, talk = Path.Combine(data, "DialogueTalk.json");
             using (var output = new Output())
             {
                 var player = new Player("2", -1, data);
@@ -36,6 +36,7 @@ namespace Tests
                 Assert.True(File.Exists(Path.Combine(data, "chr", "mei_1_1_3.png")));
                 Assert.Single(Regex.Matches(output.Text, "server GET /bg/bgd_1_1.png"));
                 Assert.Contains("\"storyId\":\"1\"", File.ReadAllText(talk));
+                Assert.True(File.Exists(Path.Combine(data, "TakeXml.xml")));
 
                 player.Click("Canvas/UI/conversation1");
                 Assert.Equal("This is the tea club.", Text(player, "Canvas/UI/conversation1/text"));
@@ -48,6 +49,17 @@ namespace Tests
 
                 player.Click("Canvas/UI/skip");
                 Assert.Equal(0, Engine.CurrentScene);
+
+                // A failed story request keeps the saved story, and the scene it leaves unloaded does not stop the next one.
+                string story = Player.Server.Story;
+                Player.Server.Story = null;
+                try { new Player("2", -1, data).Wait(1); }
+                finally { Player.Server.Story = story; }
+                Assert.Contains("\"storyId\":\"1\"", File.ReadAllText(talk));
+                Assert.DoesNotContain("Exception", output.Text);
+                var next = new Player("2", -1, data);
+                next.Wait(1);
+                Assert.Equal("Welcome to the campus.", Text(next, "Canvas/UI/conversation1/text"));
             }
         }
 
@@ -108,6 +120,21 @@ namespace Tests
             Assert.InRange(right.color.a, 0.5f, 0.9f);
             Assert.InRange(second.color.a, 0.1f, 0.5f);
             Assert.False(player.Find("Canvas/UI", false).activeInHierarchy);
+
+            // A screenplay of more than twenty steps plays to its end.
+            string screenplay = Path.Combine(Application.streamingAssetsPath, "Screenplay.xml"), shipped = File.ReadAllText(screenplay);
+            File.WriteAllText(screenplay, "<screenplay><scene id=\"1\">" + string.Concat(Enumerable.Range(1, 21).Select(i => "<step type=\"name\">N" + i + "</step>")) + "</scene></screenplay>");
+            try
+            {
+                using (var output = new Output())
+                {
+                    var longer = new Player("5");
+                    longer.Frames(25);
+                    Assert.Equal("N21", Text(longer, "Canvas/UI/name1/text"));
+                    Assert.DoesNotContain("Exception", output.Text);
+                }
+            }
+            finally { File.WriteAllText(screenplay, shipped); }
         }
     }
 }

@@ -130,7 +130,8 @@ namespace Tests
                 Player quick = Start(data);
                 Assert.Matches(@"server POST /v2/game/%7Bcode%7D/save/%7Bscore%7D 100", output.Text);
                 Assert.Contains("server GET /v2/game/%7Bcode%7D/get/day/rank", output.Text);
-                Assert.True(File.Exists(Path.Combine(UnityEngine.Application.dataPath, "DialogueTalk.json")));
+                string talk = Path.Combine(data, "DialogueTalk.json");
+                Assert.Contains("\"storyId\"", File.ReadAllText(talk));
                 quick.Send("NetWorkRequest", "getHeaderFromAndroid", "{\"platform\":\"android\",\"version\":\"2.1\",\"token\":\"t0k\",\"type\":\"phone\"}");
                 for (int i = 0; i < 3; i++)
                 {
@@ -155,7 +156,13 @@ namespace Tests
                 quick.Click("Canvas/Ranking/again");
                 Assert.True(quick.Find("Canvas/UIStart").activeInHierarchy);
 
-                Player slow = Start(data);
+                // A failed story request leaves the saved story as it was.
+                string story = Player.Server.Story;
+                Player.Server.Story = null;
+                Player slow;
+                try { slow = Start(data); }
+                finally { Player.Server.Story = story; }
+                Assert.Contains("\"storyId\"", File.ReadAllText(talk));
                 for (int i = 0; i < 3; i++)
                 {
                     Round(slow, 0.3);

@@ -19,7 +19,7 @@ namespace StoryServer
         readonly List<KeyValuePair<DateTime, int>> scores = new List<KeyValuePair<DateTime, int>>();
         readonly string folder = Path.Combine(AppContext.BaseDirectory, "StoryServer");
 
-        /// <summary>The story that the story routes serve: story.xml unless a test hands another.</summary>
+        /// <summary>The story that the story routes serve: story.xml unless a test hands another; with none they are not found.</summary>
         public string Story;
 
         public Server()
@@ -68,7 +68,7 @@ namespace StoryServer
         byte[] Route(string method, string[] p, string body, ref int status)
         {
             string json;
-            if (method == "GET" && (string.Join("/", p) == "v2/kira/story/find/all" || string.Join("/", p) == "v2/story/find/all"))
+            if (method == "GET" && Story != null && (string.Join("/", p) == "v2/kira/story/find/all" || string.Join("/", p) == "v2/story/find/all"))
                 json = JsonSerializer.Serialize(new { Data = "", data = new[] { new { xml = Story, content = Story, extra = "", level = 1, storyId = "1" } } });
             else if (method == "POST" && p.Length == 5 && p[0] == "v2" && p[1] == "game" && p[3] == "save")
             {

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's WWW: an http URL is fetched with HttpClient, so the host's
-// proxy applies; any other string is a file path read from disk.
+// proxy applies; a file:// URL, or any other string, is a file path read from disk.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -23,10 +23,12 @@ namespace UnityEngine
                 load = client.GetByteArrayAsync(uri);
             }
             else
-                load = Task.Run(() => File.ReadAllBytes(this.url));
+                load = Task.Run(() => File.ReadAllBytes(uri != null && uri.IsFile ? uri.LocalPath : this.url));
         }
 
         public bool isDone { get { return load.IsCompleted; } }
+        /// <summary>Why the load failed, or null.</summary>
+        public string error { get { return load.IsFaulted ? load.Exception.InnerException.Message : null; } }
         public byte[] bytes { get { return load.IsCompletedSuccessfully ? load.Result : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
