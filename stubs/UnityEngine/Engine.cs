@@ -110,10 +110,10 @@ namespace UnityEngine
                 return;
             foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList())
             {
-                if (g.activeInHierarchy && !building && mb.awoken && mb.enabled)
-                    Call(mb, "OnEnable");
-                else if (g.activeInHierarchy && !building)
+                if (g.activeInHierarchy && !building && !mb.awoken)
                     Awake(mb);
+                else if (g.activeInHierarchy && !building && mb.enabled)
+                    Call(mb, "OnEnable");
                 else if (!g.activeInHierarchy && mb.awoken)
                 {
                     mb.coroutines.Clear();
@@ -307,8 +307,6 @@ namespace UnityEngine
         {
             if (o is Component c)
             {
-                if (c is MonoBehaviour mb && mb.awoken)
-                    Call(mb, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 return;
@@ -326,12 +324,12 @@ namespace UnityEngine
         /// <summary>A destroyed object's active scripts get OnDisable, and its woken ones OnDestroy, as in Unity.</summary>
         static void Teardown(GameObject g)
         {
-            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>())
-                if (mb.awoken && mb.isActiveAndEnabled)
+            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().Where(b => b.awoken))
+            {
+                if (mb.isActiveAndEnabled)
                     Call(mb, "OnDisable");
-            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>())
-                if (mb.awoken)
-                    Call(mb, "OnDestroy");
+                Call(mb, "OnDestroy");
+            }
             g.destroyed = true;
             g.components.ForEach(c => c.destroyed = true);
         }
