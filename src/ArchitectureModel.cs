@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 用于挂在Model[建筑物]预制体上，并处理相应的堕胎事件
+/// 用于挂在Model[建筑物]预制体上，并处理相应的触发事件
 /// </summary>
 public class ArchitectureModel : Model 
 {
@@ -22,7 +22,7 @@ public class ArchitectureModel : Model
 
 
 	/// <summary>
-	/// 堕胎C[图标]中对应的事件
+	/// 触发Icon[图标]中对应的事件
 	/// </summary>
 	public void TriggerIconEvent()
 	{

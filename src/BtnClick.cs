@@ -304,7 +304,7 @@ public class BtnClick : MonoBehaviour {
         g.transform.localPosition = Pos[pos];
 	}
 
-    void StetIcon()
+    void SetIcon()
     {
 		// Keys are prefab names; two prefabs with the same name make Add throw.
 		IconName=Resources.LoadAll<GameObject> ("Prafeb");
@@ -317,7 +317,7 @@ public class BtnClick : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Both dictionaries fill only in Start; a MapOrGalag call before then finds them empty.
-        StetIcon();
+        SetIcon();
         setpos();
 	}
 

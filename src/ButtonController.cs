@@ -31,14 +31,14 @@ public class ButtonController : MonoBehaviour {
 			{
 				Vector2 newPosition = Event.current.mousePosition;
                 Vector3 buttonscalce= bg.transform.localScale;
-				float detalX = newPosition.x-oldPosition.x;
-				float detalY = newPosition.y-oldPosition.y;
+				float deltaX = newPosition.x-oldPosition.x;
+				float deltaY = newPosition.y-oldPosition.y;
 				// The map only moves while inside the box. The delta is divided by 10, and y is
 				// negated because GUI y runs downward.
 				if(-4969 <= bg.transform.localPosition.x && bg.transform.localPosition.x <= 4983 && 
 				   -1618 <= bg.transform.localPosition.y && bg.transform.localPosition.y <= 2229)
 				{
-					bg.transform.Translate(new Vector2(detalX/10,-detalY/10));
+					bg.transform.Translate(new Vector2(deltaX/10,-deltaY/10));
 					oldPosition = newPosition;
 				}
 				// An out-of-box position is pulled back to the edge, e.g. x = 4990 becomes 4983.
@@ -85,14 +85,14 @@ public class ButtonController : MonoBehaviour {
 			{
 				Vector2 newPosition = new Vector2(Input.GetTouch(0).position.x, Screen.height - Input.GetTouch(0).position.y);
                 Vector3 mapScale = bg.transform.localScale;
-				float detalX = newPosition.x-oldPosition.x;
-				float detalY = newPosition.y-oldPosition.y;
-				Debug.Log("x:"+detalX);
-				Debug.Log("y:"+detalY);
+				float deltaX = newPosition.x-oldPosition.x;
+				float deltaY = newPosition.y-oldPosition.y;
+				Debug.Log("x:"+deltaX);
+				Debug.Log("y:"+deltaY);
 				if(-15 <= bg.transform.localPosition.x && bg.transform.localPosition.x <= 15&& 
 					-5 <= bg.transform.localPosition.y && bg.transform.localPosition.y <= 7)
 				{
-					bg.transform.Translate(new Vector2(detalX/10,-detalY/10));
+					bg.transform.Translate(new Vector2(deltaX/10,-deltaY/10));
 					oldPosition = newPosition;
 				}
 				if(bg.transform.localPosition.x < -15 || bg.transform.localPosition.x > 15 ||

@@ -46,7 +46,7 @@ public class GalgameSampleController : MonoBehaviour
 
     //task node parameters
     //v new load and show model
-    private List<string> AllSprit = new List<string>();
+    private List<string> AllSprite = new List<string>();
 
     private int taskNodeCount;
 
@@ -54,9 +54,9 @@ public class GalgameSampleController : MonoBehaviour
 
     private List<TaskNode> listOfTaskNodes = new List<TaskNode>();
 
-    private Dictionary<string, string> AllSpritTur = new Dictionary<string, string>();
+    private Dictionary<string, string> AllSpritePath = new Dictionary<string, string>();
     private Dictionary<int, TaskNum> AllFile = new Dictionary<int, TaskNum>();
-    private Dictionary<string, Sprite> NameOrTetureDic = new Dictionary<string, Sprite>();
+    private Dictionary<string, Sprite> NameOrTextureDic = new Dictionary<string, Sprite>();
 
 
     private bool isTriggerFirstTask = false;
@@ -94,7 +94,7 @@ public class GalgameSampleController : MonoBehaviour
         public string chrPic;
         //chr effect key
         public string chrEffect;
-        public string TetureSPR;
+        public string TextureSPR;
         public string undefined;
 
         //conversation keys
@@ -105,12 +105,12 @@ public class GalgameSampleController : MonoBehaviour
         public string item;
 
         //keys converted after loading
-        public Sprite bgnSprit;
+        public Sprite bgnSprite;
         public Sprite character_pose;
         public Sprite character_face;
         public Sprite character_extra;
         public Sprite background;
-        public Sprite item_Sprit;
+        public Sprite item_Sprite;
 
         //this no need to be loaded because it is referrenced by index
         public List<string> optionList = new List<string>();
@@ -271,8 +271,8 @@ public class GalgameSampleController : MonoBehaviour
         Debug.Log(name_.transform.position);
         option1 = GameObject.Find("Canvas").transform.Find("UI/Option1").gameObject;
         option2 = GameObject.Find("Canvas").transform.Find("UI/Option2").gameObject;
-        NameOrTetureDic = new Dictionary<string, Sprite>();
-        NameOrTetureDic.Clear();
+        NameOrTextureDic = new Dictionary<string, Sprite>();
+        NameOrTextureDic.Clear();
     }
 
     void Update()
@@ -725,7 +725,7 @@ public class GalgameSampleController : MonoBehaviour
 
     }
 
-    private void IputWWW(string name, WWW fileWWW)
+    private void SaveWWW(string name, WWW fileWWW)
     {
         string fileName = name.Substring(name.LastIndexOf("/") + 1);
         string path = name.Substring(0, name.Length - fileName.Length);
@@ -760,7 +760,7 @@ public class GalgameSampleController : MonoBehaviour
 
         // Each file name is downloaded at most once per run; a second reference reuses the cached
         // path even when the disk copy has since changed.
-        if (!AllSpritTur.ContainsKey(fileName))
+        if (!AllSpritePath.ContainsKey(fileName))
         {
             // The name comes from the downloaded script and becomes a disk path, so names that
             // resolve outside persistentDataPath are rejected before anything is written.
@@ -776,11 +776,11 @@ public class GalgameSampleController : MonoBehaviour
             while (!oTextureFile.isDone)
             {
             }
-            IputWWW(fileName, oTextureFile);
+            SaveWWW(fileName, oTextureFile);
 
             // WWW reads a local file by its file:// URL.
             string filePath = "file://" + Application.persistentDataPath + Path.DirectorySeparatorChar + fileName;
-            AllSpritTur.Add(fileName, filePath);
+            AllSpritePath.Add(fileName, filePath);
         }
     }
 
@@ -885,7 +885,7 @@ public class GalgameSampleController : MonoBehaviour
                                 // DownAndAddKey has just guaranteed the key exists, so this lookup
                                 // cannot miss; the URL is the local file's, which WWW loads from
                                 // disk.
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 // This spins the main thread until the local load completes; the
                                 // frame freezes for that time.
                                 do
@@ -914,7 +914,7 @@ public class GalgameSampleController : MonoBehaviour
                             else if (xl3.GetAttribute("type") == "file")
                             {
                                 DownAndAddKey(xl3.InnerText);
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 do
                                 {
                                 }
@@ -937,7 +937,7 @@ public class GalgameSampleController : MonoBehaviour
                             else if (xl3.GetAttribute("type") == "file")
                             {
                                 DownAndAddKey(xl3.InnerText);
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 do
                                 {
                                 }
@@ -983,7 +983,7 @@ public class GalgameSampleController : MonoBehaviour
                             else if (xl3.GetAttribute("type") == "file")
                             {
                                 DownAndAddKey(xl3.InnerText);
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 do
                                 {
                                 }
@@ -1001,7 +1001,7 @@ public class GalgameSampleController : MonoBehaviour
                             if (xl3.GetAttribute("type") == "file")
                             {
                                 DownAndAddKey(xl3.InnerText);
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 do
                                 {
                                 }
@@ -1023,7 +1023,7 @@ public class GalgameSampleController : MonoBehaviour
                             if (xl3.GetAttribute("type") == "file")
                             {
                                 DownAndAddKey(xl3.InnerText);
-                                WWW www2 = new WWW(AllSpritTur[xl3.InnerText]);
+                                WWW www2 = new WWW(AllSpritePath[xl3.InnerText]);
                                 do
                                 {
                                 }

@@ -118,7 +118,7 @@ public class PhotoMve : MonoBehaviour {
     bool Scope(bool scopeBool) {
         // ScopePos[0] must be the top-left corner and ScopePos[1] the bottom-right one; both are
         // needed or indexing throws.
-        Vector3 leftNagetive = UICamera.mainCamera.WorldToScreenPoint(ScopePos[0].transform.position);
+        Vector3 leftNegative = UICamera.mainCamera.WorldToScreenPoint(ScopePos[0].transform.position);
         Vector3 rightPositive = UICamera.mainCamera.WorldToScreenPoint(ScopePos[1].transform.position);
         Vector3 screenVector = UICamera.mainCamera.WorldToScreenPoint(Vector3.zero);
 
@@ -127,8 +127,8 @@ public class PhotoMve : MonoBehaviour {
 
         // The check passes only while the two corners, in screen space, lie outside a screen-sized
         // rectangle centred on the world origin.
-        if (screenVector.x - screenWidth >= leftNagetive.x && screenVector.x + screenWidth <= rightPositive.x 
-            && screenVector.y + screenHeight <= leftNagetive.y && screenVector.y - screenHeight >= rightPositive.y)
+        if (screenVector.x - screenWidth >= leftNegative.x && screenVector.x + screenWidth <= rightPositive.x 
+            && screenVector.y + screenHeight <= leftNegative.y && screenVector.y - screenHeight >= rightPositive.y)
         {
             isCanPinchIn = true;
             isCanPinchOut = true;

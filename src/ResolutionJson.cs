@@ -44,9 +44,9 @@ public class ResolutionJson : MonoBehaviour
 				reader.Close ();
 				// JsonUtility matches field names exactly and is case-sensitive, so the "data"
 				// array fills the list and "Data" fills the string.
-				ModelJson temoModel = JsonUtility.FromJson<ModelJson>(dataR);
-				for (int i = 0; i < temoModel.data.Count; i++) {
-						string talkText = temoModel.data [i].content;
+				ModelJson tempModel = JsonUtility.FromJson<ModelJson>(dataR);
+				for (int i = 0; i < tempModel.data.Count; i++) {
+						string talkText = tempModel.data [i].content;
 				}
 
 

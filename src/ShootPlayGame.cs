@@ -243,12 +243,12 @@ public class ShootPlayGame : MonoBehaviour
     }
 
     //Only move without  background target rotate
-    void OnlyMove(List<GameObject> list,int value,int type,int speed,int symbol)
+    void OnlyMove(List<GameObject> list,int bound,int type,int speed,int symbol)
     {
         if (type == 0)
         {
             //Left - right
-            if (list[index].transform.localPosition.x > value&&IsMove)
+            if (list[index].transform.localPosition.x > bound&&IsMove)
             {
                 list[index].transform.Translate(symbol * Vector3.left * speed * Time.deltaTime);
             }
@@ -264,7 +264,7 @@ public class ShootPlayGame : MonoBehaviour
         if (type == 1)
         {
             //right -left
-            if (list[index].transform.localPosition.x < value && IsMove)
+            if (list[index].transform.localPosition.x < bound && IsMove)
             {
                 list[index].transform.Translate(symbol * Vector3.left * speed * Time.deltaTime);
             }
@@ -332,19 +332,19 @@ public class ShootPlayGame : MonoBehaviour
     }
 
     //Control gun's rotation
-    void  ControlGunRotate(Vector3 pos1,Vector3 pos2,int value)
+    void  ControlGunRotate(Vector3 pos1,Vector3 pos2,int symbol)
     {
         Vector3 rotate =pos1 - pos2;
-        float num = Vector3.Angle(gun.transform.up,rotate);
+        float angle = Vector3.Angle(gun.transform.up,rotate);
         // Which half the slot is in decides the sign of the turn, because Vector3.Angle gives an
         // unsigned angle.
         if (index < 3)
         {
-            gun.transform.Rotate(gun.transform.forward,value * num);
+            gun.transform.Rotate(gun.transform.forward,symbol * angle);
         }
         if(index >2)
         {
-             gun.transform.Rotate(gun.transform.forward, -value * num);
+             gun.transform.Rotate(gun.transform.forward, -symbol * angle);
         }
     }
 

@@ -26,7 +26,7 @@ public class ShootStart : MonoBehaviour
         //Key mouse up 
         if(Input.GetMouseButtonDown(0))
         {
-            MouseCurrentEvement();
+            MouseCurrentEvent();
 
         }
 
@@ -64,7 +64,7 @@ public class ShootStart : MonoBehaviour
         }
     }
 
-    void MouseCurrentEvement()
+    void MouseCurrentEvent()
     {
         if (ShootPlayShoot.IsPlayAni)
         {

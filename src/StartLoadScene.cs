@@ -4,14 +4,14 @@ using UnityEngine.SceneManagement;
 public class StartLoadScene : MonoBehaviour
 {
     private float Percentum;
-    private GameObject Sany;
+    private GameObject slider;
     [DllImport("kira", EntryPoint = "StartLoad")]
     private static extern void StartLoad();
     void Awake()
     {
-        Sany = transform.Find("LoadMapSece").gameObject;
-        Sany.GetComponent<UISlider>().value = 0;
-        Percentum = Sany.GetComponent<UISlider>().value;
+        slider = transform.Find("LoadMapSece").gameObject;
+        slider.GetComponent<UISlider>().value = 0;
+        Percentum = slider.GetComponent<UISlider>().value;
     }
     void Update()
     {
@@ -19,8 +19,8 @@ public class StartLoadScene : MonoBehaviour
         {
             // The bar fills at 0.1 per second, so it takes about ten seconds no matter how the
             // real load is going.
-            Sany.GetComponent<UISlider>().value += Time.deltaTime * 0.1f;
-            Percentum = Sany.GetComponent<UISlider>().value;
+            slider.GetComponent<UISlider>().value += Time.deltaTime * 0.1f;
+            Percentum = slider.GetComponent<UISlider>().value;
         }
         if (Percentum >= 1)
         {
