@@ -30,7 +30,6 @@ public class ButtonController : MonoBehaviour {
 			if(Event.current.type == EventType.MouseDrag)
 			{
 				Vector2 newPosition = Event.current.mousePosition;
-                Vector3 buttonscalce= bg.transform.localScale;
 				float deltaX = newPosition.x-oldPosition.x;
 				float deltaY = newPosition.y-oldPosition.y;
 				// The map only moves while inside the box. The delta is divided by 10, and y is
@@ -45,8 +44,6 @@ public class ButtonController : MonoBehaviour {
 				if(bg.transform.localPosition.x < -4969 || bg.transform.localPosition.x > 4983 ||
                     bg.transform.localPosition.y < -1618 || bg.transform.localPosition.y > 2229)
 				{
-					float oldX = bg.transform.localPosition.x;
-					float oldY = bg.transform.localPosition.y;
 					float newX = bg.transform.localPosition.x;
 					float newY = bg.transform.localPosition.y;
 					if(bg.transform.localPosition.x < -4969)
@@ -84,7 +81,6 @@ public class ButtonController : MonoBehaviour {
 			if(Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
 				Vector2 newPosition = new Vector2(Input.GetTouch(0).position.x, Screen.height - Input.GetTouch(0).position.y);
-                Vector3 mapScale = bg.transform.localScale;
 				float deltaX = newPosition.x-oldPosition.x;
 				float deltaY = newPosition.y-oldPosition.y;
 				Debug.Log("x:"+deltaX);
@@ -98,8 +94,6 @@ public class ButtonController : MonoBehaviour {
 				if(bg.transform.localPosition.x < -15 || bg.transform.localPosition.x > 15 ||
 					bg.transform.localPosition.y < -5 || bg.transform.localPosition.y > 7)
 				{
-					float oldX = bg.transform.localPosition.x;
-					float oldY = bg.transform.localPosition.y;
 					float newX = bg.transform.localPosition.x;
 					float newY = bg.transform.localPosition.y;
 					if(bg.transform.localPosition.x < -15)

@@ -794,10 +794,10 @@ public class GalgameSampleController : MonoBehaviour
             yield break;
 
         string tempdata = www.text;
-        // The raw response is cast to JsonData only to re-serialise it into DayRank.json; parsing
+        // The raw response is wrapped in JsonData only to re-serialise it into DayRank.json; parsing
         // for playback uses JsonUtility on the same text below.
-        JsonData V = (JsonData)tempdata;
-        File.WriteAllText(Application.persistentDataPath + "/DayRank.json", V.ToString(), System.Text.Encoding.UTF8);
+        JsonData jd = tempdata;
+        File.WriteAllText(Application.persistentDataPath + "/DayRank.json", jd.ToString(), System.Text.Encoding.UTF8);
         ModelJson tempModel = JsonUtility.FromJson<ModelJson>(tempdata);
         // Only the last entry's xml survives this loop, so a response with several stories plays
         // the final one; an empty data list leaves TalkXML null and LoadXml then throws.

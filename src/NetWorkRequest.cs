@@ -28,8 +28,7 @@ public class NetWorkRequest : MonoBehaviour
 				if (www.error != null) {
 						yield break;
 				}
-				string tempdata = www.text;
-				JsonData jd = (JsonData)tempdata;
+				JsonData jd = www.text;
 				File.WriteAllText (Application.persistentDataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
 		}
 

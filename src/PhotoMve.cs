@@ -80,7 +80,6 @@ public class PhotoMve : MonoBehaviour {
             float deltaMul = Time.deltaTime * gesture.deltaPinch;
 
             Vector3 scale = transform.localScale;
-            Vector3 offsetPos = transform.localPosition;
 
             // deltaMul divided by deltaTime is just deltaPinch again, so each axis shrinks by half
             // the pinch delta in that frame, whatever the frame rate.

@@ -98,7 +98,7 @@ public class PlayerRank : MonoBehaviour
         // arrow buttons clear the old ones with DestroyRank first.
         for (int i = 0; i < 100; i++)    //动态生成多个昵称排行榜
         {
-            GameObject obj = Instantiate(PlayerInfo) as GameObject;
+            GameObject obj = Instantiate(PlayerInfo);
             obj.transform.parent = content;
             obj.transform.localScale = new Vector3(1, 1, 1);
             obj.transform.GetChild(0).GetComponent<Text>().text = "No." + (i+1).ToString();

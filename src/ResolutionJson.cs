@@ -32,8 +32,7 @@ public class ResolutionJson : MonoBehaviour
 				if (www.error != null) {
 						yield break;
 				}
-				string tempdata = www.text;
-				JsonData jd = (JsonData)tempdata;
+				JsonData jd = www.text;
 				File.WriteAllText (Application.persistentDataPath + "/DialogueTalk.json", jd.ToString (), Encoding.UTF8);
 
 
