@@ -341,7 +341,7 @@ public class GalgameController : MonoBehaviour
 	/// next step. Then it restores the background.
 	/// </summary>
 	private void ChooseOption(int selectionNode, int optionIndex, Task task) {
-		if (1 == selectionNode) {
+		if (GalgameGlobal.PLOT_CHOICE == selectionNode) {
 			if (0 == optionIndex) {
 
 			} else if (1 == optionIndex) {

@@ -134,7 +134,7 @@ public class GalgameSampleController : MonoBehaviour
             talkEffect = string.Empty;
             bgm = string.Empty;
             item = string.Empty;
-            state = 1;
+            state = GalgameGlobal.TASK_STT_NOT_STARTED;
             nextNode = -1;
             effect = string.Empty;
             file = string.Empty;
@@ -554,8 +554,8 @@ public class GalgameSampleController : MonoBehaviour
         // optionIndex must be a valid index into nextNodeList, which the loader never fills, so
         // any call throws until entries are added.
         taskNode.nextNode = taskNode.nextNodeList[optionIndex];
-        // State 3 marks the node as having had its choice made.
-        SetTaskNodeState(taskNode, 3);
+        // The finished state marks the node as having had its choice made.
+        SetTaskNodeState(taskNode, GalgameGlobal.TASK_STT_FINISHED);
         HideOptionsUI();
         ResetEnvironmentBrightness();
         EnableNonOptionsUIEffects();
@@ -714,7 +714,7 @@ public class GalgameSampleController : MonoBehaviour
             if (isBGMFadingOut)
             {
                 // At 0.01 per call a track at full volume reaches zero after 100 calls.
-                BGMs[currFadingOutBGM].volume -= 0.01f;
+                BGMs[currFadingOutBGM].volume -= GalgameSampleGlobal.BGM_FADE_OUT_SPEED;
                 if (BGMs[currFadingOutBGM].volume <= 0)
                 {
                     isBGMFadingOut = false;
