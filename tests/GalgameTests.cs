@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -21,6 +22,19 @@ namespace Tests
             return sprite == null ? null : sprite.name;
         }
 
+        static bool Shown(Player player, string text)
+        {
+            return player.Find("Canvas/UI/conversation1/text", false).GetComponent<Text>().text == text;
+        }
+
+        /// <summary>Waits in short steps until the story server's answer has done what the test
+        /// checks next, at most ten seconds.</summary>
+        static void Until(Player player, Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+                player.Wait(0.1);
+        }
+
         [Fact]
         public void StoryIsFetchedItsFilesCachedOnceAndEachClickShowsTheNextTask()
         {
@@ -28,7 +42,7 @@ namespace Tests
             using (var output = new Output())
             {
                 var player = new Player("2", -1, data);
-                player.Wait(1);
+                Until(player, () => Shown(player, "Welcome to the campus.") && File.Exists(talk));
                 Assert.Equal("Mei", Text(player, "Canvas/UI/name1/text"));
                 Assert.Equal("Welcome to the campus.", Text(player, "Canvas/UI/conversation1/text"));
                 Assert.Equal("mei_1_1_1", Sprite(player, "men"));
@@ -53,12 +67,19 @@ namespace Tests
                 // A failed story request keeps the saved story, and the scene it leaves unloaded does not stop the next one.
                 string story = Player.Server.Story;
                 Player.Server.Story = null;
-                try { new Player("2", -1, data).Wait(1); }
+                int asked = Regex.Matches(output.Text, "story/find/all").Count;
+                try
+                {
+                    var failed = new Player("2", -1, data);
+                    Until(failed, () => Regex.Matches(output.Text, "story/find/all").Count == asked + 2);
+                    // The server answers both at once, with 404.
+                    failed.Wait(0.1);
+                }
                 finally { Player.Server.Story = story; }
                 Assert.Contains("\"storyId\":\"1\"", File.ReadAllText(talk));
                 Assert.DoesNotContain("Exception", output.Text);
                 var next = new Player("2", -1, data);
-                next.Wait(1);
+                Until(next, () => Shown(next, "Welcome to the campus."));
                 Assert.Equal("Welcome to the campus.", Text(next, "Canvas/UI/conversation1/text"));
             }
         }
@@ -74,7 +95,7 @@ namespace Tests
                 using (var output = new Output())
                 {
                     var player = new Player("2", -1, Path.Combine(outside, "data"));
-                    player.Wait(0.5);
+                    Until(player, () => output.Text.Contains("File name is outside the data folder: ../x.png"));
                     Assert.Contains("File name is outside the data folder: ../x.png", output.Text);
                     Assert.DoesNotContain("x.png", output.Text.Replace("folder: ../x.png", ""));
                     Assert.False(File.Exists(Path.Combine(outside, "x.png")));
